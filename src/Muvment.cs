@@ -30,6 +30,7 @@ public class Muvment : MonoBehaviour
         nextPosition = transform.position;
         // The head is always index 0, so the follow and collision loops start at 1.
         bodySegments.Add(transform); // Add head as first segment
+        UpdateOccupiedPositions();
 
         // Spawn initial apples
         for (int i = 0; i < initialApples; i++)
@@ -47,8 +48,7 @@ public class Muvment : MonoBehaviour
         {
             Move();
             // This snapshot is refreshed only after a step, so apples spawned earlier use the
-            // previous step's positions. In Start it is still empty, so the first apples do not
-            // avoid the snake.
+            // previous step's positions.
             UpdateOccupiedPositions();
             // Resetting to zero drops any overshoot past moveInterval, so steps can run slightly
             // slower than the interval.

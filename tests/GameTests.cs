@@ -47,6 +47,13 @@ public class GameTests
         unassigned.Start();
         Assert.Empty(unassigned.Apples);
         Assert.Contains("Error: Apple prefab is not assigned!", output.ToString());
+
+        Host oneCell = new Host();
+        oneCell.Set("playAreaMin", new Vector2(0, 0));
+        oneCell.Set("playAreaMax", new Vector2(1, 1));
+        oneCell.Start();
+        Assert.Empty(oneCell.Apples);
+        Assert.Contains("Warning: Could not find free position for apple!", output.ToString());
     }
 
     [Fact]
