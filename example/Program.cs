@@ -15,4 +15,5 @@ while ((line = Console.ReadLine()) != null)
 
 string Apples() => string.Join(" ", host.Apples.Select(apple => Cell(apple.position)));
 
-static string Cell(Vector3 position) => $"({position.x}, {position.y})";
+// Adding 0 prints a rounded -0 as 0
+static string Cell(Vector3 position) => $"({position.x + 0f}, {position.y + 0f})";
