@@ -18,6 +18,7 @@ public class Muvment : MonoBehaviour
 
     public GameObject Head;
     private Vector2 direction = Vector2.right; // Initial movement direction
+    private Vector2 lastDirection = Vector2.right; // Direction of the last move
     private List<Transform> bodySegments = new List<Transform>(); // Snake body segments
     private Vector2 nextPosition; // Next target position
     private float timer;
@@ -59,25 +60,25 @@ public class Muvment : MonoBehaviour
     private void HandleInput()
     {
         // Change direction based on W A S D
-            if (Input.GetKeyDown(KeyCode.W) && direction != Vector2.up && direction != Vector2.down)
+            if (Input.GetKeyDown(KeyCode.W) && direction != Vector2.up && lastDirection != Vector2.down)
             {
                 direction = Vector2.up;
-                transform.Rotate(0, 0, 90);
+                transform.eulerAngles = new Vector3(0, 0, 90);
             }
-            else if (Input.GetKeyDown(KeyCode.S) && direction != Vector2.down && direction != Vector2.up)
+            else if (Input.GetKeyDown(KeyCode.S) && direction != Vector2.down && lastDirection != Vector2.up)
             {
                 direction = Vector2.down;
-                transform.Rotate(0, 0, 90);
+                transform.eulerAngles = new Vector3(0, 0, 270);
             }
-            else if (Input.GetKeyDown(KeyCode.A) && direction != Vector2.left && direction != Vector2.right)
+            else if (Input.GetKeyDown(KeyCode.A) && direction != Vector2.left && lastDirection != Vector2.right)
             {
                 direction = Vector2.left;
-                transform.Rotate(0, 0, 90);
+                transform.eulerAngles = new Vector3(0, 0, 180);
             }
-            else if (Input.GetKeyDown(KeyCode.D) && direction != Vector2.right && direction != Vector2.left)
+            else if (Input.GetKeyDown(KeyCode.D) && direction != Vector2.right && lastDirection != Vector2.left)
             {
                 direction = Vector2.right;
-                transform.Rotate(0, 0, 90);
+                transform.eulerAngles = new Vector3(0, 0, 0);
             }
 
         // Grow when space bar is pressed
@@ -103,6 +104,7 @@ public class Muvment : MonoBehaviour
 
         // Move head
         nextPosition += (Vector2)direction * gridSize;
+        lastDirection = direction;
         transform.position = nextPosition;
 
         // Check boundaries
@@ -253,7 +255,7 @@ public class Muvment : MonoBehaviour
             }
         } while (!positionIsFree && attempts < maxAttempts);
 
-        if (attempts >= maxAttempts)
+        if (!positionIsFree)
         {
             Debug.LogWarning("Could not find free position for apple!");
             return;

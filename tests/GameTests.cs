@@ -86,6 +86,14 @@ public class GameTests
         host.Step("A", 0.3f);
         Assert.Equal((-1f, 3f), Head());
         Assert.Equal(180f, host.snake.transform.eulerAngles.z);
+        host.Step("w", 0.3f);
+        Assert.Equal((-1f, 4f), Head());
+        Assert.Equal(90f, host.snake.transform.eulerAngles.z);
+
+        // Two turns within one move interval do not add up to a reverse
+        host.Step("a", 0.15f);
+        host.Step("s", 0.15f);
+        Assert.Equal((-2f, 4f), Head());
     }
 
     [Fact]

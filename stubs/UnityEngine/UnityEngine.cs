@@ -77,11 +77,6 @@ namespace UnityEngine
             }
         }
 
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            eulerAngles = new Vector3(eulerAngles.x + xAngle, eulerAngles.y + yAngle, eulerAngles.z + zAngle);
-        }
-
         public IEnumerator<Transform> GetEnumerator()
         {
             return children.GetEnumerator();
