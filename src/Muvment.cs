@@ -103,7 +103,7 @@ public class Muvment : MonoBehaviour
         Vector2 oldPosition = transform.position;
 
         // Move head
-        nextPosition += (Vector2)direction * gridSize;
+        nextPosition += direction * gridSize;
         lastDirection = direction;
         transform.position = nextPosition;
 
@@ -206,11 +206,11 @@ public class Muvment : MonoBehaviour
 
         // Get the position for the new segment
         Vector2 newSegmentPosition = bodySegments.Count > 1
-            ? (Vector2)bodySegments[bodySegments.Count - 1].position
-            : (Vector2)transform.position;
+            ? bodySegments[bodySegments.Count - 1].position
+            : transform.position;
 
         // Instantiate new body segment
-        GameObject newSegment = Instantiate(bodySegmentPrefab, (Vector3)newSegmentPosition, Quaternion.identity);
+        GameObject newSegment = Instantiate(bodySegmentPrefab, newSegmentPosition, Quaternion.identity);
         newSegment.transform.parent = transform.parent; // Make it a child of the scene
         bodySegments.Add(newSegment.transform);
 
@@ -261,7 +261,7 @@ public class Muvment : MonoBehaviour
             return;
         }
 
-        GameObject newApple = Instantiate(applePrefab, (Vector3)randomPosition, Quaternion.identity);
+        GameObject newApple = Instantiate(applePrefab, randomPosition, Quaternion.identity);
         newApple.transform.parent = transform.parent;
     }
 
